@@ -18,7 +18,7 @@ public class MusicControl : MonoBehaviour {
 	private void Update () {
 		
 		// PAUSE LISTENER >
-		if (!ManagerValues.gameMuted) AudioListener.pause = true;
+		if (ManagerValues.gameMuted) AudioListener.pause = true;
 		
 		// RESUME LISTENER >
 		else AudioListener.pause = false;
