@@ -25,7 +25,7 @@ public class TreatAttach : MonoBehaviour
     private float offscreenSlideTime = 1.0f;
     private float queOffset = -20.0f;
     private int connectThreshold = 20;
-    private int perpendicularThreshold;
+    protected int perpendicularThreshold;
     private float range = 25f;
     protected float originalScreenHeight = 600f;
     protected float scaleFactor;
@@ -54,7 +54,7 @@ public class TreatAttach : MonoBehaviour
     private float shadowsAlpha;
     private float shadowAlignmentAlpha = 0.93f;
     private bool shadowsVisible;
-    private bool finishAdjustingShadows;
+    protected bool finishAdjustingShadows;
     private bool haveBranchesCheckShadows;
     private Vector2 releasePosition;
     private float returnTime = 0.5f;
@@ -773,7 +773,7 @@ public class TreatAttach : MonoBehaviour
         }
     }
 
-    private void MoveLightColliders()
+    protected void MoveLightColliders()
     {
         foreach (GameObject collider in lightColliders)
         {
