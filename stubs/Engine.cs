@@ -67,7 +67,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			if (!playing) Load();
-			Time.frameCount++;
 			Time.time += frameTime;
 			Time.deltaTime = Time.fixedDeltaTime;
 			while (fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f)
@@ -87,7 +86,8 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		internal static IEnumerable<GameObject> Objects() { return objects.Where(o => !o.prefab && !o.destroyed).ToList(); }
+		/// <summary>The scene's live objects.</summary>
+		public static IEnumerable<GameObject> Objects() { return objects.Where(o => !o.prefab && !o.destroyed).ToList(); }
 
 		internal static IEnumerable<GameObject> Tree(GameObject root)
 		{

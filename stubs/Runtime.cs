@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float fixedDeltaTime { get { return 0.02f; } }
-		public static int frameCount { get; internal set; }
 	}
 
 	/// <summary>The screen's size in pixels, set by the host.</summary>
