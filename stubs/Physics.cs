@@ -114,12 +114,12 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			var now = new HashSet<(Collider, Collider)>();
-			List<Collider> all = Colliders().ToList();
+			var all = Colliders().Select(c => (collider: c, bounds: c.bounds)).ToList();
 			for (int i = 0; i < all.Count; i++)
 			{
 				for (int j = i + 1; j < all.Count; j++)
 				{
-					if ((all[i].isTrigger || all[j].isTrigger) && all[i].bounds.Intersects(all[j].bounds)) now.Add((all[i], all[j]));
+					if ((all[i].collider.isTrigger || all[j].collider.isTrigger) && all[i].bounds.Intersects(all[j].bounds)) now.Add((all[i].collider, all[j].collider));
 				}
 			}
 			foreach (var pair in now.Where(p => !touching.Contains(p)).ToList())
