@@ -1,0 +1,179 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J11: the tutorials step through their pictures and texts as pieces are placed or selected.</summary>
+public class TutorialTests : IDisposable
+{
+	/// <summary>A scene with the camera and ManagerValues (which resets the counters), then a quad of the given name.</summary>
+	static GameObject Scene(string name)
+	{
+		Engine.Reset(1024, 600);
+		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+		new GameObject("Managers").AddComponent<ManagerValues>().leavesRequiredToWin = 99;
+		return Quad(name, null);
+	}
+
+	static GameObject Quad(string name, GameObject parent)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.SetParent(parent.transform, false);
+		go.AddComponent<Renderer>().sharedMaterial = new Material(name);
+		return go;
+	}
+
+	static float Alpha(GameObject go) { return go.renderer.material.GetColor("_TintColor").a; }
+
+	/// <summary>What BranchAttach.Attach does.</summary>
+	static void BranchAttached()
+	{
+		ManagerValues.BranchPlaced(0, 0, 90, 1, 1, 0);
+		ManagerValues.tutorialBranchPlaced = true;
+	}
+
+	static Texture[] Art(int n)
+	{
+		var art = new Texture[n];
+		for (int i = 0; i < n; i++) art[i] = new Texture2D(4, 4, TextureFormat.RGB24, false);
+		return art;
+	}
+
+	public void Dispose()
+	{
+		ManagerValues.numBranchesAdded = ManagerValues.numTotalAdded = 0;
+		ManagerValues.tutorialBranchPlaced = ManagerValues.branchSelected = false;
+		ManagerValues.tut02step01finished = ManagerValues.tut02step02finished = false;
+	}
+
+	[Fact]
+	public void Tut01TreeTextShowsAtFourBranchesAndStepsOnEachPlacement()
+	{
+		GameObject text = Scene("Tut01TreeText");
+		var tut = text.AddComponent<Tut01TreeText>();
+		tut.healthText = Art(3);
+		text.renderer.sharedMaterial.mainTexture = tut.healthText[0];
+		Engine.Load();
+		for (int i = 0; i < 3; i++) BranchAttached();
+		Engine.Run(1f);
+		Assert.False(text.renderer.enabled);
+
+		BranchAttached();
+		Engine.Run(1.2f);
+		Assert.True(text.renderer.enabled);
+		Assert.False(ManagerValues.tutorialBranchPlaced);
+		Assert.Equal(0.5f, Alpha(text));
+		// The flag left by the earlier placements steps it at once to the second text (reported in issue 9).
+		int k = Array.IndexOf(tut.healthText, text.renderer.material.mainTexture);
+		Assert.InRange(k, 0, 1);
+		for (int i = k + 1; i <= 3; i++)
+		{
+			ManagerValues.tutorialBranchPlaced = true;
+			Engine.Run(0.25f);
+			Assert.False(ManagerValues.tutorialBranchPlaced);
+			Assert.InRange(Alpha(text), 0.1f, 0.4f);
+			Assert.Same(tut.healthText[i - 1], text.renderer.material.mainTexture);
+			Engine.Run(0.85f);
+			Assert.Equal(i < 3, text.activeSelf);
+			if (i < 3) Assert.Same(tut.healthText[i], text.renderer.material.mainTexture);
+			if (i < 3) Assert.Equal(0.5f, Alpha(text));
+		}
+	}
+
+	[Fact]
+	public void Tut02PicturesStepOnIconTapSelectionAndPlacements()
+	{
+		GameObject picture = Scene("Tut02Picture");
+		var tut = picture.AddComponent<Tut02Pictures>();
+		tut.text = Quad("Tut02Text", picture);
+		tut.instructions = Art(3);
+		tut.instructionsText = Art(4);
+		Engine.Load();
+		Engine.Frame();
+		Assert.Same(tut.instructions[0], picture.renderer.material.mainTexture);
+
+		Action[] steps = {
+			() => ManagerValues.tut02step01finished = true,
+			() => ManagerValues.branchSelected = true,
+			() => ManagerValues.tutorialBranchPlaced = true,
+		};
+		for (int i = 1; i <= 3; i++)
+		{
+			steps[i - 1]();
+			Engine.Run(0.25f);
+			ManagerValues.branchSelected = false;
+			Assert.InRange(Alpha(tut.text), 0.1f, 0.4f);
+			Assert.Same(tut.instructionsText[i - 1], tut.text.renderer.material.mainTexture);
+			Engine.Run(1.5f);
+			Assert.Equal(0.5f, Alpha(tut.text));
+			Assert.Same(tut.instructionsText[i], tut.text.renderer.material.mainTexture);
+			Assert.Same(tut.instructions[Math.Min(i, 2)], picture.renderer.material.mainTexture);
+		}
+		Assert.True(ManagerValues.tut02step02finished);
+		Assert.Equal(0.5f, Alpha(picture));
+
+		ManagerValues.tutorialBranchPlaced = true;
+		Engine.Run(0.25f);
+		Assert.InRange(Alpha(picture), 0.1f, 0.4f);
+		Engine.Run(0.5f);
+		Assert.False(picture.activeSelf);
+		Assert.False(tut.text.activeSelf);
+	}
+
+	[Fact]
+	public void Tut02SelectionRingsPulseAfterStepOneAndStopAfterStepTwo()
+	{
+		GameObject rings = Scene("SelectionRings");
+		rings.AddComponent<Tut02SelectionRings>();
+		Engine.Load();
+		Engine.Run(1f);
+		Assert.Equal(0f, Alpha(rings));
+
+		ManagerValues.tut02step01finished = true;
+		Engine.Run(1.4f);
+		Assert.InRange(Alpha(rings), 0.27f, 0.28f);
+		Engine.Run(1.3f);
+		Assert.InRange(Alpha(rings), 0f, 0.03f);
+
+		ManagerValues.tut02step02finished = true;
+		Engine.Run(2f);
+		Assert.True(rings.activeSelf);
+		Assert.InRange(Alpha(rings), 0.05f, 0.27f);
+		Engine.Run(0.8f);
+		Assert.False(rings.activeSelf);
+		Assert.Equal(0f, Alpha(rings));
+	}
+
+	[Fact]
+	public void TreatMessagesShowTheirHintsAtTwoToFivePieces()
+	{
+		GameObject holder = Scene("TreatMessages");
+		var messages = holder.AddComponent<TreatMessages>();
+		messages.isFirstTreatUnlock = true;
+		messages.texPlacement = Art(1);
+		GameObject[] hints = {
+			messages.visualPlacement = Quad("Placement", holder),
+			messages.visualTouchBird = Quad("TouchBird", holder),
+			messages.visualWildlifeReacts = Quad("WildlifeReacts", holder),
+			messages.visualCollectAll = Quad("CollectAll", holder),
+		};
+		Engine.Load();
+		ManagerValues.TreatPlaced();
+		Engine.Run(1f);
+		Assert.All(hints, h => Assert.False(h.activeSelf));
+		Assert.Same(messages.texPlacement[0], hints[0].renderer.material.mainTexture);
+
+		for (int n = 2; n <= 6; n++)
+		{
+			ManagerValues.TreatPlaced();
+			GameObject shown = n <= 5 ? hints[n - 2] : null, gone = n >= 3 ? hints[n - 3] : null;
+			Engine.Run(0.25f);
+			Assert.InRange(Alpha(gone ?? shown), 0.1f, 0.4f);
+			if (gone != null) Engine.Run(0.5f);
+			if (gone != null) Assert.False(gone.activeSelf);
+			if (gone != null && shown != null) Assert.InRange(Alpha(shown), 0.1f, 0.45f);
+			Engine.Run(0.5f);
+			for (int i = 0; i < 4; i++) Assert.Equal(hints[i] == shown, hints[i].activeSelf);
+			if (shown != null) Assert.Equal(0.5f, Alpha(shown));
+		}
+	}
+}
