@@ -250,6 +250,8 @@ public class ManagerValues : MonoBehaviour {
 		tut02step01finished = false;
 		
 		tut01step01finished = false;
+		tutorialBranchSelected = false;
+		tutorialBranchPlaced = false;
 		
 		tut03step03finished = false;
 		tut03step02finished = false;

@@ -53,6 +53,8 @@ public class Tut01TreeText : MonoBehaviour
 		{
 			renderer.enabled = true;
 			active = true;
+			// The starting branches' own placements don't step past the first text.
+			ManagerValues.tutorialBranchPlaced = false;
 		}
 
 		if(active)

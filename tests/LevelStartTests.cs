@@ -13,6 +13,7 @@ public class LevelStartTests
 		ManagerValues.leafCount = 12;
 		ManagerValues.treeFinished = true;
 		ManagerValues.connectionsX = new float[] { 1, 2 };
+		ManagerValues.tutorialBranchPlaced = true;
 		var managers = new GameObject("Managers");
 		var values = managers.AddComponent<ManagerValues>();
 		values.leavesRequiredToWin = 30;
@@ -35,6 +36,7 @@ public class LevelStartTests
 		Assert.False(ManagerValues.treeFinished);
 		Assert.Empty(ManagerValues.connectionsX);
 		Assert.Empty(ManagerValues.connectionsTreatsY);
+		Assert.False(ManagerValues.tutorialBranchPlaced);
 		Assert.True(ManagerValues.showTut02);
 		Assert.False(ManagerValues.showTut01);
 		Assert.True(ManagerValues.isLastLevelGlobal);

@@ -62,10 +62,8 @@ public class TutorialTests : IDisposable
 		Assert.True(text.renderer.enabled);
 		Assert.False(ManagerValues.tutorialBranchPlaced);
 		Assert.Equal(0.5f, Alpha(text));
-		// The flag left by the earlier placements steps it at once to the second text (reported in issue 9).
-		int k = Array.IndexOf(tut.healthText, text.renderer.material.mainTexture);
-		Assert.InRange(k, 0, 1);
-		for (int i = k + 1; i <= 3; i++)
+		Assert.Same(tut.healthText[0], text.renderer.material.mainTexture);
+		for (int i = 1; i <= 3; i++)
 		{
 			ManagerValues.tutorialBranchPlaced = true;
 			Engine.Run(0.25f);
