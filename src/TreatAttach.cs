@@ -408,6 +408,10 @@ public class TreatAttach : MonoBehaviour
                             canAttach = false;
                         }
                     }
+                    else
+                    {
+                        canAttach = false;
+                    }
                     // A TreeOverlap hit that failed is retried with a second ray from just past
                     // the hit point (z + 0.1), so a Tree collider behind the overlap can still
                     // take the piece.
@@ -534,6 +538,10 @@ public class TreatAttach : MonoBehaviour
                             canAttach = false;
                         }
                     }
+                    else
+                    {
+                        canAttach = false;
+                    }
                 }
                 else if (treatType == "BeeHive")
                 {
@@ -561,6 +569,10 @@ public class TreatAttach : MonoBehaviour
                         {
                             canAttach = false;
                         }
+                    }
+                    else
+                    {
+                        canAttach = false;
                     }
                 }
                 else if (treatType == "Butterfly")

@@ -61,6 +61,10 @@ public class TreatRuleTests
 		Assert.True(Fits(At("Tree", 90, size: 10)));
 		Assert.False(Fits(At("TreeOverlap", -90)));
 		Assert.True(Fits(At("TreeOverlap", 90)));
+		// Taken from a fitting trunk over a placed piece's end: refused.
+		GameObject trunk = At("Tree", 90);
+		Engine.Run(0.1f);
+		Assert.False(Fits(At("ConnectColliderEnd", 0, 90, z: -5), trunk));
 		// A failed overlap is looked past, to the tree behind it.
 		Assert.True(Fits(At("TreeOverlap", -90), At("Tree", 90, z: 20)));
 		Assert.False(Fits(At("TreeOverlap", -90), At("Tree", -90, z: 20)));
@@ -93,6 +97,9 @@ public class TreatRuleTests
 		Assert.False(Fits(At("Tree", 135)));
 		Assert.True(Fits(At("ConnectColliderEnd", 0, 0)));
 		Assert.False(Fits(At("ConnectColliderEnd", 0, 0, 8)));
+		GameObject trunk = At("Tree", -140);
+		Engine.Run(0.1f);
+		Assert.False(Fits(At("ConnectColliderBody", 0, 0, z: -5), trunk));
 
 		Held("BeeHive");
 		Assert.True(Fits(At("TreeOverlap", 0)));
@@ -100,6 +107,9 @@ public class TreatRuleTests
 		Assert.True(Fits(At("ConnectColliderEnd", 0, -149)));
 		Assert.False(Fits(At("ConnectColliderEnd", 0, 150)));
 		Assert.False(Fits(At("ConnectColliderEnd", 0, 90, 8)));
+		trunk = At("Tree", 90);
+		Engine.Run(0.1f);
+		Assert.False(Fits(At("ConnectColliderBody", 0, 0, z: -5), trunk));
 		// A treat placed 26 px away leaves the spot free; one 24 px away takes it.
 		GameObject tree = At("Tree", 0);
 		ManagerValues.TreatPlaced(spot.x + 26, spot.y, spot.x);
