@@ -138,6 +138,7 @@ public class TreatBirdAttach : TreatAttach {
 	}
 
 	void IdleFlightTrigger() {
+		flightTimer += Time.deltaTime;
 		//wait a bit before moving, this is your flight trigger or whatever
 		if (flightTimer > flightWait) {
 			DirectionRandomizer();
