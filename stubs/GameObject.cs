@@ -16,8 +16,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, true) { }
 
 		internal GameObject(string name, bool register)
@@ -122,7 +120,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public Renderer renderer { get { return owner.renderer; } }
@@ -130,8 +127,6 @@ namespace UnityEngine
 		public AudioSource audio { get { return owner.audio; } }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	/// <summary>A component that can be switched on and off.</summary>

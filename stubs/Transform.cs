@@ -45,11 +45,6 @@ namespace UnityEngine
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
-		public Vector3 lossyScale
-		{
-			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
-		}
-
 		/// <summary>A local point in world space, through every parent.</summary>
 		public Vector3 TransformPoint(Vector3 p)
 		{

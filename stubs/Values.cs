@@ -32,13 +32,9 @@ namespace UnityEngine
 			return (float)(Math.Acos(dot) * 180.0 / Math.PI);
 		}
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-
-		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -83,8 +79,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -128,16 +122,6 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		/// <summary>The angle about z in degrees, 0 to 360 (the scripts turn pieces about z only).</summary>
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float zDeg = (float)(Math.Atan2(2.0 * (w * z + x * y), 1.0 - 2.0 * (y * y + z * z)) * 180.0 / Math.PI);
-				return new Vector3(0, 0, zDeg < 0 ? zDeg + 360f : zDeg);
-			}
-		}
 	}
 
 	public struct Color
@@ -146,10 +130,6 @@ namespace UnityEngine
 
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) { this.r = r; this.g = g; this.b = b; a = 1f; }
-
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
-
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Rect
@@ -185,7 +165,6 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
 
