@@ -119,4 +119,33 @@ public class LayoutTests
 		Assert.False(go.renderer.enabled);
 		Assert.True(go.activeSelf);
 	}
+
+	[Fact]
+	public void GlowsTurnByFrameTimeAndDepthsFollowTheTreeAndPlants()
+	{
+		Engine.Reset(1024, 600);
+		var cloud = new GameObject("Cloud");
+		cloud.AddComponent<Rotation>();
+		var glow = new GameObject("MushroomGlow").AddComponent<MushroomGlowRotation>();
+		glow.glowBack = new GameObject("Back");
+		glow.glowFront = new GameObject("Front");
+		var trunk = new GameObject("Trunk");
+		trunk.AddComponent<MoveToTreeZaxis>();
+		var stem = new GameObject("Stem");
+		stem.AddComponent<MoveToPlantZaxis>();
+		Engine.Load();
+		Engine.Run(1f);
+		Assert.Equal(10f, Angle(cloud), 1);
+		Assert.Equal(10f, Angle(glow.glowBack), 1);
+		Assert.Equal(-15f, Angle(glow.glowFront), 1);
+		Assert.Equal(ManagerValues.treeZaxis, trunk.transform.position.z);
+		Assert.Equal(ManagerValues.plantZaxis, stem.transform.position.z);
+	}
+
+	/// <summary>The turn about z in degrees, from where the object's x axis points.</summary>
+	static float Angle(GameObject go)
+	{
+		Vector3 x = go.transform.rotation * Vector3.right;
+		return (float)(System.Math.Atan2(x.y, x.x) * 180 / System.Math.PI);
+	}
 }

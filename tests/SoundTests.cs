@@ -132,4 +132,34 @@ public class SoundTests : IDisposable
 		Assert.Single(log, "Music: Happy");
 		Assert.True(AudioController.IsPlaying("Happy"));
 	}
+
+	[Fact]
+	public void TheLastLevelsLoopGigglesAndTheSceneMusicPlayers()
+	{
+		Engine.Reset(1024, 600, "GameLevel34");
+		Level(100).loopingItems = new[] { "LastLevelAmbient" };
+		var player = new GameObject("MusicPlayer").AddComponent<AudioSource>();
+		new GameObject("MenuMusic").AddComponent<ManagerMusicController>().musicTrack = new AudioClip("Menu");
+		var singleton = new GameObject("Music").AddComponent<ManagerMusicSingleton>();
+		singleton.musicTrack1 = new AudioClip("Track1");
+		Engine.Run(0.1f);
+		Assert.Contains("Sound: LastLevelAmbient", log);
+		Assert.Contains("Sound: Menu", log);
+		Assert.True(player.isPlaying);
+		Assert.Contains("Sound: Track1", log);
+		Assert.True(singleton.audio.loop);
+
+		ManagerValues.soundsMuted = ManagerValues.musicMuted = true;
+		Engine.Frame();
+		Assert.Contains("Sound paused: LastLevelAmbient", log);
+		Assert.True(singleton.audio.mute);
+		ManagerValues.soundsMuted = ManagerValues.musicMuted = false;
+		Engine.Frame();
+		Assert.Contains("Sound resumed: LastLevelAmbient", log);
+		Assert.False(singleton.audio.mute);
+
+		ManagerEvents.GiggleSound();
+		Engine.Frame();
+		Assert.Contains("Sound: GigglesEcho", log);
+	}
 }

@@ -174,4 +174,86 @@ public class TutorialTests : IDisposable
 			if (shown != null) Assert.Equal(0.5f, Alpha(shown));
 		}
 	}
+
+	[Fact]
+	public void Tut01TreeHealthPulsesFromFourBranchesUntilTheFifth()
+	{
+		GameObject health = Scene("Tut01TreeHealth");
+		var tut = health.AddComponent<Tut01TreeHealth>();
+		tut.fill = Quad("Fill", health);
+		tut.ring = Quad("Ring", health);
+		Engine.Load();
+		for (int i = 0; i < 3; i++) BranchAttached();
+		Engine.Run(0.5f);
+		Assert.False(tut.ring.activeSelf);
+
+		BranchAttached();
+		Assert.InRange(Swing(tut.ring), 0.35f, 0.4f);
+		Assert.True(tut.fill.activeSelf);
+
+		BranchAttached();
+		Engine.Run(1.1f);
+		Assert.Equal(0f, Swing(tut.fill));
+	}
+
+	/// <summary>How far the alpha swings over 2.5 s.</summary>
+	static float Swing(GameObject go)
+	{
+		float min = 1, max = 0;
+		for (int i = 0; i < 150; i++)
+		{
+			Engine.Frame();
+			min = Math.Min(min, Alpha(go));
+			max = Math.Max(max, Alpha(go));
+		}
+		return max - min;
+	}
+
+	[Fact]
+	public void Tut02PlantParticlesStopOnStepOneAndGoAfterFiveSeconds()
+	{
+		GameObject seeds = Scene("Seeds");
+		var tut = seeds.AddComponent<Tut02PlantParticles>();
+		tut.particles = seeds.AddComponent<ParticleSystem>();
+		Engine.Load();
+		ManagerValues.tut02step01finished = true;
+		Engine.Run(4.9f);
+		Assert.False(tut.particles.enableEmission);
+		Assert.True(seeds.activeSelf);
+		Engine.Run(0.2f);
+		Assert.False(seeds.activeSelf);
+	}
+
+	[Fact]
+	public void TutMushroomInstructionsStepOnSelectionsAndPlacementsAndShowThePictureFromTheFourthText()
+	{
+		GameObject picture = Scene("MushroomPicture");
+		var tut = picture.AddComponent<TutMushroomInstructions>();
+		tut.text = Quad("MushroomText", picture);
+		tut.instructions = Art(3);
+		tut.instructionsText = Art(5);
+		tut.shiftY = 20;
+		Engine.Load();
+		Engine.Frame();
+		float textY = tut.text.transform.position.y;
+		Action select = () => ManagerValues.branchSelected = true, place = () => ManagerValues.tutorialBranchPlaced = true;
+		Action[] steps = { select, place, select, place };
+		for (int i = 1; i <= 4; i++)
+		{
+			steps[i - 1]();
+			Engine.Run(0.1f);
+			ManagerValues.branchSelected = false;
+			Engine.Run(1.5f);
+			Assert.Same(tut.instructionsText[i], tut.text.renderer.material.mainTexture);
+			Assert.False(ManagerValues.tutorialBranchPlaced);
+		}
+		Assert.Equal(textY + 20, tut.text.transform.position.y);
+		Assert.Same(tut.instructions[1], picture.renderer.material.mainTexture);
+		Assert.Equal(0.5f, Alpha(picture));
+
+		place();
+		Engine.Run(0.6f);
+		Assert.False(picture.activeSelf);
+		Assert.False(tut.text.activeSelf);
+	}
 }
