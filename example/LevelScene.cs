@@ -355,7 +355,8 @@ public class LevelScene
 		return new Texture2D(1, 1, TextureFormat.RGB24, false) { name = name };
 	}
 
-	static Texture[] Frames(string name, int count)
+	/// <summary>Blank placeholder frames, numbered from 1.</summary>
+	public static Texture[] Frames(string name, int count)
 	{
 		var frames = new Texture[count];
 		for (int i = 0; i < count; i++) frames[i] = Art(name + (i + 1));

@@ -15,15 +15,15 @@ public class BranchTests
 
 		// Limb01 comes flipped: its connector on its right fits the trunk's left side.
 		var limb = (BranchAttach)Play.Current();
-		TreatAttach[] rest = QueueTests.Queue().Skip(1).ToArray();
+		TreatAttach[] rest = Play.Queue().Skip(1).ToArray();
 		Play.Place(Play.On(scene.treeLeft));
 		Assert.Equal(limb.numLeaves * limb.limbLengthMultiplier, ManagerValues.leafCount);
 		Assert.Equal(new[] { limb.parentConnector.transform.position.x }, ManagerValues.connectionsX);
 		Assert.Equal(-170f, ManagerValues.connectionsX[0], 1f);
 		Assert.False(limb.outline.activeSelf);
-		Assert.Equal(rest, QueueTests.Queue().Take(3));
-		Assert.Equal(new[] { 40f, 150f, 260f, 370f }, QueueTests.Queue().Select(p => p.transform.position.y));
-		Assert.DoesNotContain(QueueTests.Queue()[3], rest);
+		Assert.Equal(rest, Play.Queue().Take(3));
+		Assert.Equal(new[] { 40f, 150f, 260f, 370f }, Play.Queue().Select(p => p.transform.position.y));
+		Assert.DoesNotContain(Play.Queue()[3], rest);
 
 		// Limb02 faces right: on the trunk's left side its angle is wrong.
 		var next = (BranchAttach)Play.Current();

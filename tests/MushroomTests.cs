@@ -7,12 +7,7 @@ public class MushroomTests
 	/// <summary>Light colliders as a placed piece leaves them (layer 9, the plants' depth) above x, then the check a placed piece asks for.</summary>
 	static void Shade(float x, float width, int count)
 	{
-		for (int i = 0; i < count; i++)
-		{
-			GameObject light = LevelScene.Obj("Light", null, x, -100 + 30 * i, ManagerValues.plantZaxis);
-			light.layer = LevelScene.Light;
-			LevelScene.Box(light, width, 20);
-		}
+		Play.Lights(x, -100, width, count);
 		ManagerValues.BranchPlaced(x - 70, -100, 90, 1, 1f, x);
 		Engine.Run(0.5f);
 	}

@@ -4,17 +4,6 @@ using Xunit;
 /// <summary>J6: each placement counts the shadows stacked over a plant; a change shakes it and updates its icon, the limit kills it.</summary>
 public class PlantShadowTests
 {
-	/// <summary>Light colliders as a placed piece leaves them: on layer 9 at the plants' depth, above the plant.</summary>
-	static void Shadows(int count, float y)
-	{
-		for (int i = 0; i < count; i++)
-		{
-			GameObject light = LevelScene.Obj("Light", null, -60, y + 30 * i, ManagerValues.plantZaxis);
-			light.layer = LevelScene.Light;
-			LevelScene.Box(light, 120, 20);
-		}
-	}
-
 	[Fact]
 	public void ShadowChangesShakeThePlantAndTheLimitKillsIt()
 	{
@@ -24,7 +13,7 @@ public class PlantShadowTests
 		GameObject flower = scene.plant.flower, icon = scene.plant.icon;
 		Vector3 home = flower.transform.position;
 
-		Shadows(2, -100);
+		Play.Lights(-60, -100, 120, 2);
 		ManagerValues.BranchPlaced(-130, -100, 90, 2, 1f, -70);
 		Engine.Run(0.1f);
 		Assert.NotEqual(home, flower.transform.position);
@@ -33,7 +22,7 @@ public class PlantShadowTests
 		Assert.Equal(home, flower.transform.position);
 		Assert.False(ManagerValues.aPlantDied);
 
-		Shadows(1, 0);
+		Play.Lights(-60, 0, 120, 1);
 		ManagerValues.BranchPlaced(-130, 0, 90, 2, 1f, -70);
 		Engine.Run(0.1f);
 		Assert.True(ManagerValues.aPlantDied);

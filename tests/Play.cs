@@ -45,6 +45,27 @@ public static class Play
 		return piece;
 	}
 
+	/// <summary>The pieces waiting in the queue, slot 1 first.</summary>
+	public static List<TreatAttach> Queue()
+	{
+		return Engine.Objects().Select(o => o.GetComponent<TreatAttach>())
+			.Where(p => p && p.gameObject.activeInHierarchy && p.outline.activeSelf)
+			.OrderBy(p => p.transform.position.y).ToList();
+	}
+
+	/// <summary>Light colliders as a placed piece leaves them: on layer 9 at the plants' depth, stacked 30 apart from y.</summary>
+	public static GameObject[] Lights(float x, float y, float width, int count)
+	{
+		var lights = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			lights[i] = LevelScene.Obj("Light", null, x, y + 30 * i, ManagerValues.plantZaxis);
+			lights[i].layer = LevelScene.Light;
+			LevelScene.Box(lights[i], width, 20);
+		}
+		return lights;
+	}
+
 	/// <summary>A point on a connector collider, in front of it.</summary>
 	public static Vector3 On(GameObject connector, float dy = 0)
 	{

@@ -6,14 +6,6 @@ using Xunit;
 /// <summary>J2: ManagerBranches deals four pieces, a new one into slot 4 after each slide, a treat once enough leaves are queued, none after a plant died.</summary>
 public class QueueTests
 {
-	/// <summary>The pieces waiting in the queue, slot 1 first.</summary>
-	public static List<TreatAttach> Queue()
-	{
-		return Engine.Objects().Select(o => o.GetComponent<TreatAttach>())
-			.Where(p => p && p.gameObject.activeInHierarchy && p.outline.activeSelf)
-			.OrderBy(p => p.transform.position.y).ToList();
-	}
-
 	static string Name(TreatAttach piece) { return piece.name.Replace("(Clone)", ""); }
 
 	[Fact]
@@ -25,7 +17,7 @@ public class QueueTests
 		Engine.Load();
 		Engine.Frame();
 
-		List<TreatAttach> queue = Queue();
+		List<TreatAttach> queue = Play.Queue();
 		Assert.Equal(4, queue.Count);
 		Assert.Equal(new[] { 40f, 150f, 260f, 370f }, queue.Select(p => p.transform.position.y));
 		Assert.StartsWith("Limb", queue[0].name);
@@ -38,14 +30,14 @@ public class QueueTests
 		Assert.True(queued < 18);
 
 		Play.Place(Play.On(scene.treeLeft));
-		queue = Queue();
+		queue = Play.Queue();
 		Assert.Equal(4, queue.Count);
 		BranchAttach dealt = Assert.IsType<BranchAttach>(queue[3]);
 		Assert.Equal(queued + dealt.numLeaves * dealt.limbLengthMultiplier, ManagerBranches.queLeafCount);
 		Assert.True(ManagerBranches.queLeafCount >= 18);
 
 		Play.Place(Play.On(scene.treeRight));
-		queue = Queue();
+		queue = Play.Queue();
 		Assert.Equal(4, queue.Count);
 		Assert.IsNotType<BranchAttach>(queue[3]);
 		Assert.Contains(Name(queue[3]), new[] { "Bird", "Butterfly", "BeeHive", "Nest", "Woodpecker" });
@@ -58,7 +50,7 @@ public class QueueTests
 		LevelScene.Release();
 		Engine.Run(1.5f);
 		Assert.False(piece.outline.activeSelf);
-		Assert.Equal(3, Queue().Count);
+		Assert.Equal(3, Play.Queue().Count);
 	}
 
 	[Fact]
@@ -71,12 +63,12 @@ public class QueueTests
 		Engine.Load();
 		Engine.Frame();
 
-		List<TreatAttach> queue = Queue();
+		List<TreatAttach> queue = Play.Queue();
 		Assert.Equal(new[] { "Limb01", "Branch01", "Stick01", "Limb02" }, queue.Select(Name));
 		Assert.Equal(new[] { 90, 90, 90, -90 }, queue.Select(p => p.connectAngle));
 
 		Play.Place(Play.On(scene.treeRight));
-		queue = Queue();
+		queue = Play.Queue();
 		Assert.Equal(new[] { "Branch01", "Stick01", "Limb02", "Branch02" }, queue.Select(Name));
 		Assert.Equal(-90, queue[3].connectAngle);
 	}

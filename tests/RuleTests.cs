@@ -120,19 +120,6 @@ public class RuleTests
 		Assert.Equal("FiftyPercent", look.mainTexture.name);
 	}
 
-	/// <summary>Light colliders over the plant at its depth, as a placed piece leaves them for a second.</summary>
-	static GameObject[] Lights(int count, float width)
-	{
-		var lights = new GameObject[count];
-		for (int i = 0; i < count; i++)
-		{
-			lights[i] = LevelScene.Obj("Light", null, -59, -100 + 30 * i, ManagerValues.plantZaxis);
-			lights[i].layer = LevelScene.Light;
-			LevelScene.Box(lights[i], width, 20);
-		}
-		return lights;
-	}
-
 	/// <summary>Shadows are checked at the plant: the flower's largest sideways offset over 0.8 s. The lights then go out, as placed pieces' do.</summary>
 	static float Shake(PlantControl plant, params GameObject[] lights)
 	{
@@ -157,12 +144,12 @@ public class RuleTests
 		Engine.Frame();
 		Material look = plant.icon.renderer.material;
 		// 60 rays under the scaled plant: 2 shaded is a change of 1/30, raised to 0.15: 4 × 2 × 0.3.
-		Assert.InRange(Shake(plant, Lights(1, 2)), 1.25f, 2.4f);
+		Assert.InRange(Shake(plant, Play.Lights(-59, -100, 2, 1)), 1.25f, 2.4f);
 		// Two shadows over it all is a change of 2, cut to 0.5: 4 × 2 × 1.
-		Assert.InRange(Shake(plant, Lights(2, 120)), 4.1f, 8f);
+		Assert.InRange(Shake(plant, Play.Lights(-59, -100, 120, 2)), 4.1f, 8f);
 
 		ManagerEvents.MushroomActivated(-60);
-		GameObject[] light = Lights(1, 120);
+		GameObject[] light = Play.Lights(-59, -100, 120, 1);
 		Assert.Equal(0f, Shake(plant));
 		Assert.Equal("FullBright", look.mainTexture.name);
 		Assert.InRange(Shake(plant, light), 4.1f, 8f);

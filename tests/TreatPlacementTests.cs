@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,17 +25,11 @@ public class TreatPlacementTests
 	/// <summary>The trunk side a piece fits: a flipped one (connector on its right) the left side.</summary>
 	GameObject Side(TreatAttach piece) { return piece.parentConnector.transform.localPosition.x > 0 ? scene.treeLeft : scene.treeRight; }
 
-	/// <summary>The pieces waiting in the queue's column.</summary>
-	static TreatAttach[] Queue()
-	{
-		return Engine.Objects().Select(o => o.GetComponent<TreatAttach>()).Where(p => p && p.transform.position.x == ManagerBranches.quePosition1.x).ToArray();
-	}
-
 	[Fact]
 	public void ATreatDroppedOverAFittingConnectorAttachesAndTheQueueSlides()
 	{
 		TreatAttach bird = BirdInSlot1();
-		TreatAttach[] before = Queue();
+		List<TreatAttach> before = Play.Queue();
 		TreatAttach next = before.Single(p => p.transform.position.y == ManagerBranches.quePosition2.y);
 
 		Play.Place(Play.On(Side(bird), -100));
@@ -43,7 +38,7 @@ public class TreatPlacementTests
 		Assert.Single(ManagerValues.connectionsTreatsX);
 		Assert.False(bird.outline.activeSelf);
 		Assert.Same(next, Play.Current());
-		Assert.Contains(Queue(), p => p.transform.position == ManagerBranches.quePosition4 && !before.Contains(p));
+		Assert.Contains(Play.Queue(), p => p.transform.position == ManagerBranches.quePosition4 && !before.Contains(p));
 	}
 
 	[Fact]

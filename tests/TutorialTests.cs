@@ -11,15 +11,7 @@ public class TutorialTests : IDisposable
 		Engine.Reset(1024, 600);
 		new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		new GameObject("Managers").AddComponent<ManagerValues>().leavesRequiredToWin = 99;
-		return Quad(name, null);
-	}
-
-	static GameObject Quad(string name, GameObject parent)
-	{
-		var go = new GameObject(name);
-		if (parent != null) go.transform.SetParent(parent.transform, false);
-		go.AddComponent<Renderer>().sharedMaterial = new Material(name);
-		return go;
+		return LevelScene.Visual(name, null, 0, 0);
 	}
 
 	static float Alpha(GameObject go) { return go.renderer.material.GetColor("_TintColor").a; }
@@ -29,13 +21,6 @@ public class TutorialTests : IDisposable
 	{
 		ManagerValues.BranchPlaced(0, 0, 90, 1, 1, 0);
 		ManagerValues.tutorialBranchPlaced = true;
-	}
-
-	static Texture[] Art(int n)
-	{
-		var art = new Texture[n];
-		for (int i = 0; i < n; i++) art[i] = new Texture2D(4, 4, TextureFormat.RGB24, false);
-		return art;
 	}
 
 	public void Dispose()
@@ -50,7 +35,7 @@ public class TutorialTests : IDisposable
 	{
 		GameObject text = Scene("Tut01TreeText");
 		var tut = text.AddComponent<Tut01TreeText>();
-		tut.healthText = Art(3);
+		tut.healthText = LevelScene.Frames("Art", 3);
 		text.renderer.sharedMaterial.mainTexture = tut.healthText[0];
 		Engine.Load();
 		for (int i = 0; i < 3; i++) BranchAttached();
@@ -82,9 +67,9 @@ public class TutorialTests : IDisposable
 	{
 		GameObject picture = Scene("Tut02Picture");
 		var tut = picture.AddComponent<Tut02Pictures>();
-		tut.text = Quad("Tut02Text", picture);
-		tut.instructions = Art(3);
-		tut.instructionsText = Art(4);
+		tut.text = LevelScene.Visual("Tut02Text", picture, 0, 0);
+		tut.instructions = LevelScene.Frames("Art", 3);
+		tut.instructionsText = LevelScene.Frames("Art", 4);
 		Engine.Load();
 		Engine.Frame();
 		Assert.Same(tut.instructions[0], picture.renderer.material.mainTexture);
@@ -147,12 +132,12 @@ public class TutorialTests : IDisposable
 		GameObject holder = Scene("TreatMessages");
 		var messages = holder.AddComponent<TreatMessages>();
 		messages.isFirstTreatUnlock = true;
-		messages.texPlacement = Art(1);
+		messages.texPlacement = LevelScene.Frames("Art", 1);
 		GameObject[] hints = {
-			messages.visualPlacement = Quad("Placement", holder),
-			messages.visualTouchBird = Quad("TouchBird", holder),
-			messages.visualWildlifeReacts = Quad("WildlifeReacts", holder),
-			messages.visualCollectAll = Quad("CollectAll", holder),
+			messages.visualPlacement = LevelScene.Visual("Placement", holder, 0, 0),
+			messages.visualTouchBird = LevelScene.Visual("TouchBird", holder, 0, 0),
+			messages.visualWildlifeReacts = LevelScene.Visual("WildlifeReacts", holder, 0, 0),
+			messages.visualCollectAll = LevelScene.Visual("CollectAll", holder, 0, 0),
 		};
 		Engine.Load();
 		ManagerValues.TreatPlaced();
@@ -180,8 +165,8 @@ public class TutorialTests : IDisposable
 	{
 		GameObject health = Scene("Tut01TreeHealth");
 		var tut = health.AddComponent<Tut01TreeHealth>();
-		tut.fill = Quad("Fill", health);
-		tut.ring = Quad("Ring", health);
+		tut.fill = LevelScene.Visual("Fill", health, 0, 0);
+		tut.ring = LevelScene.Visual("Ring", health, 0, 0);
 		Engine.Load();
 		for (int i = 0; i < 3; i++) BranchAttached();
 		Engine.Run(0.5f);
@@ -229,9 +214,9 @@ public class TutorialTests : IDisposable
 	{
 		GameObject picture = Scene("MushroomPicture");
 		var tut = picture.AddComponent<TutMushroomInstructions>();
-		tut.text = Quad("MushroomText", picture);
-		tut.instructions = Art(3);
-		tut.instructionsText = Art(5);
+		tut.text = LevelScene.Visual("MushroomText", picture, 0, 0);
+		tut.instructions = LevelScene.Frames("Art", 3);
+		tut.instructionsText = LevelScene.Frames("Art", 5);
 		tut.shiftY = 20;
 		Engine.Load();
 		Engine.Frame();
