@@ -102,6 +102,11 @@ public class LastLevelKey : MonoBehaviour {
 
 	void OnDestroy () {
 		ManagerEvents.onTreeFinished -= TreeFinished;
+		EasyTouch.On_TouchStart -= On_TouchStart;
+		EasyTouch.On_TouchUp -= On_TouchUp;
+		EasyTouch.On_Drag -= On_Drag;
+		EasyTouch.On_DragStart -= On_DragStart;
+		EasyTouch.On_DragEnd -= On_DragEnd;
 	}
 
 	

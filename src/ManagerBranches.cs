@@ -250,7 +250,7 @@ public class ManagerBranches : MonoBehaviour
                 flip = (random < 0.5f) ? true : false;
 
                 random = Random.value;
-                choice = (int)(random * lLength);
+                choice = Mathf.Min((int)(random * lLength), lLength - 1);
 
                 GameObject o = Instantiate(limbs[choice], quePosition1, transform.rotation) as GameObject;
                 o.SendMessage("SetQuePosition", 1);
@@ -702,7 +702,7 @@ public class ManagerBranches : MonoBehaviour
         random = Random.value;
         // Limbs are drawn without replacement: the chosen prefab is removed by shifting the rest
         // down and shrinking the array, so each limb appears once.
-        choice = (int)(random * lLength);
+        choice = Mathf.Min((int)(random * lLength), lLength - 1);
 
         GameObject o = Instantiate(limbs[choice], currentPosition, transform.rotation) as GameObject;
         o.SendMessage("SetQuePosition", PositionNumber);
@@ -750,7 +750,7 @@ public class ManagerBranches : MonoBehaviour
         do
         {
 			random = Random.value;
-			choice = (int)(random * bLength);
+			choice = Mathf.Min((int)(random * bLength), bLength - 1);
 			
 			// This part selects the least used branch
 			bool checkThis=false;
@@ -839,7 +839,7 @@ public class ManagerBranches : MonoBehaviour
         {
             whileCount++;
             random = Random.value;
-            choice = (int)(random * sLength);
+            choice = Mathf.Min((int)(random * sLength), sLength - 1);
 
             bool checkThis = false;
             for (int i = 0; i < sLength; i++)

@@ -13,8 +13,9 @@ public class ManagerMusic : MonoBehaviour
 
     void Start()
     {
-        float playingTime01 = audioControllerLocal.musicCrossFadeTime_In;
-        float stoppingTime01 = audioControllerLocal.musicCrossFadeTime_Out;
+        // Without a local controller the music still plays, and stops with no fade.
+        float playingTime01 = audioControllerLocal ? audioControllerLocal.musicCrossFadeTime_In : 0f;
+        float stoppingTime01 = audioControllerLocal ? audioControllerLocal.musicCrossFadeTime_Out : 0f;
 
         // Arriving from level select, music starts with no fade-in and a 0.75 second fade-out, and
         // the configured fade times are restored afterwards.

@@ -21,6 +21,12 @@ public class ManagerMusicSingleton : MonoBehaviour
 	static private bool startMusic;
 	public AudioClip musicTrack1;
 
+	void Awake()
+	{
+		// The scene's own player is the one Instance returns.
+		instance = this;
+	}
+
 	void Start()
 	{
 		audio.loop = true;

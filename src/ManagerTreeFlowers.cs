@@ -41,11 +41,9 @@ public class ManagerTreeFlowers : MonoBehaviour {
 	public static Material matTreeFlowers02redAtlasLowResGlobal;
 
 	/// <summary>
-	/// A public field of type Space used as a spacer between the two material groups in the
-	/// inspector.
+	/// A spacer between the two material groups in the inspector.
 	/// </summary>
-	public Space _;
-
+	[Space]
 	public Material matPetals01pinkAtlasHighRes;
 	public Material matPetals01pinkAtlasLowRes;
 	public Material matPetals01purpleAtlasHighRes;

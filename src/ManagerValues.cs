@@ -180,6 +180,7 @@ public class ManagerValues : MonoBehaviour {
 		
 		branchZaxis = 0.0f;
 		placementOffset = 0.0f;
+		placementTreatOffset = 0.0f;
 		
 		hideWand = false;
 		showFailButtons = false;
@@ -246,6 +247,7 @@ public class ManagerValues : MonoBehaviour {
 
 
 
+		tut02step03finished = false;
 		tut02step02finished = false;
 		tut02step01finished = false;
 		

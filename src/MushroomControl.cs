@@ -166,7 +166,8 @@ public class MushroomControl : MonoBehaviour {
 		// SHADOWS NEARBY? >
 		float distance = Mathf.Abs(this.transform.position.x - attachX);
 		
-		// TURN OFF RECURSION >
+		// TURN OFF RECURSION, REMEMBERING WHETHER THIS IS THE RE-SCAN >
+		bool isRescan = runRaycastAgain;
 		runRaycastAgain = false;
 		
 		// NOT DONE AND SHADOW CLOSE >
@@ -231,11 +232,11 @@ public class MushroomControl : MonoBehaviour {
 					// NEXT STEP TO LOOK FOR >
 					nextShadowStep += shadowStep;
 					
-					// COLLIDER RESIZE, GET TO ACTUAL SIZE >
-					(this.collider as BoxCollider).size = new Vector3((startSizeColliderX*(nextScaleStep/this.transform.localScale.x)), (startSizeColliderY*(nextScaleStep/this.transform.localScale.x)), this.collider.bounds.size.z);
-					
 					// NEXT SCALING STEP >
 					nextScaleStep += scaleStep;
+					
+					// COLLIDER RESIZE, GET TO ACTUAL SIZE >
+					(this.collider as BoxCollider).size = new Vector3((startSizeColliderX*(nextScaleStep/this.transform.localScale.x)), (startSizeColliderY*(nextScaleStep/this.transform.localScale.x)), this.collider.bounds.size.z);
 					
 					// ACTIVATE RECURSIVE RAYCAST AND SCALE UP >
 					runRaycastAgain = true;
@@ -279,7 +280,7 @@ public class MushroomControl : MonoBehaviour {
 				} else {
 					
 					// RECURSION ON, DON'T SPARKLE >
-					if (runRaycastAgain) {
+					if (isRescan) {
 						
 						// JUST IGNORE THIS UPDATE >
 						runRaycastAgain = false;

@@ -764,10 +764,10 @@ public class TreatAttach : MonoBehaviour
         {
             rotateAmount = huggerAngle - 270f;
         }
-        // Extra time is added to rotateTime, but rate was already fixed from 0.05, so the turn
-        // still takes about 0.05s.
+        // Larger turns take longer: a 90 degree turn takes 0.15 s.
         float maxTimeAddition = 0.1f * Mathf.Abs(rotateAmount) / 90f;
         rotateTime += maxTimeAddition;
+        rate = 1f / rotateTime;
         while (step < 1.0f)
         {
             step += Time.deltaTime * rate;

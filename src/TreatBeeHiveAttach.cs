@@ -203,26 +203,26 @@ public class TreatBeeHiveAttach : TreatAttach {
 	}
 
 	void BeesBehavior() {
-		// The step and timer updates sit inside this loop, so they run once per bee per frame.
-		// With 5 bees, the 0.2 out rate fills the range in about 1 s, and the 5 s excitement lasts
-		// about 1 s.
 		for (int u = 0; u < beeArrayLength; u++) {
+			// The shared steps and timers advance once per frame, on the first bee, whatever the
+			// number of bees.
+			float sharedDeltaTime = (u == 0) ? Time.deltaTime : 0f;
 			//bees move out of the hive
 			if (moveOut) {
-				flightRangeMultiplier += flightRangeChangeRate * Time.deltaTime;
+				flightRangeMultiplier += flightRangeChangeRate * sharedDeltaTime;
 				if (flightRangeMultiplier >= 1.0f) {
 					flightRangeMultiplier = 1.0f;
 					moveOut = false;
 				}	
 				// Bees drift from the hive toward their random start offsets as this goes from 0
-				// to 1.
-				percentageToStart += 0.02f * Time.deltaTime;
+				// to 1, together with the range.
+				percentageToStart += 0.2f * sharedDeltaTime;
 				if (percentageToStart > 1) {
 					percentageToStart = 1;
 				}
 			} //bees move back into the hive and dissappear
 			else if (moveIn) {
-				flightRangeMultiplier -= flightRangeChangeRate * Time.deltaTime;
+				flightRangeMultiplier -= flightRangeChangeRate * sharedDeltaTime;
 				if (flightRangeMultiplier <= 0.0f) {
 					//now do the stuff
 					flightRangeMultiplier = 0.0f;
@@ -232,7 +232,7 @@ public class TreatBeeHiveAttach : TreatAttach {
 						visualBees[i].renderer.enabled = false;
 					}
 				}	
-				percentageToStart -= 0.02f * Time.deltaTime;
+				percentageToStart -= 0.2f * sharedDeltaTime;
 				if (percentageToStart < 0) {
 					percentageToStart = 0;
 				}
@@ -240,9 +240,8 @@ public class TreatBeeHiveAttach : TreatAttach {
 				//fade out bees
 				if (visualBees[u].renderer.enabled) {
 					Color beeColor = visualBees[u].renderer.material.GetColor("_TintColor");
-					// beeAlpha is shared by all bees, so each bee's fade also lowers the alpha
-					// used for the next one.
-					beeAlpha -= 1.0f * 0.1f * Time.deltaTime;
+					// beeAlpha is shared by all bees, so they fade together.
+					beeAlpha -= 1.0f * 0.1f * sharedDeltaTime;
 					if (beeAlpha <= 0) {
 						visualBees[u].renderer.enabled = false;
 					} else {
@@ -254,22 +253,22 @@ public class TreatBeeHiveAttach : TreatAttach {
 
 			//excited animation
 			if (beesExcited) {
-				excitedTimer += Time.deltaTime;
+				excitedTimer += sharedDeltaTime;
 				if (excitedTimer < excitedWait){
 					if (beesBuzzing && beesBuzzing.volume < buzzVolumeMax) {
-						beesBuzzing.volume += 2.0f * buzzFadeRate * Time.deltaTime;
+						beesBuzzing.volume += 2.0f * buzzFadeRate * sharedDeltaTime;
 					}
 					if (speedMultiplier < speedMultiplierMax) {
-						speedMultiplier += 2.0f * Time.deltaTime;
+						speedMultiplier += 2.0f * sharedDeltaTime;
 					}
 				} else if (!mouseIsOver && speedMultiplier > 1) {
 					if (beesBuzzing) {
-						beesBuzzing.volume -= buzzFadeRate * Time.deltaTime;
+						beesBuzzing.volume -= buzzFadeRate * sharedDeltaTime;
 						if (beesBuzzing.volume < 0) {
 							beesBuzzing.volume = 0;
 						} 
 					}
-					speedMultiplier -= 0.2f * Time.deltaTime;
+					speedMultiplier -= 0.2f * sharedDeltaTime;
 					// Reaching the base speed ends excitement, so a new disturbance can call
 					// StartBees again.
 					if (speedMultiplier <= 1) {

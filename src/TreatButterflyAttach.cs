@@ -185,8 +185,10 @@ public class TreatButterflyAttach : TreatAttach {
 			}
 		}
 		
-		// The chosen perch is claimed so other butterflies will not pick it.
-		ManagerValues.perchAvailable[targetMemberPrev] = false;
+		// The chosen perch is claimed so other butterflies will not pick it; one another butterfly
+		// holds stays its own, and this one holds none until it flies.
+		if (ManagerValues.perchAvailable[targetMemberPrev]) ManagerValues.perchAvailable[targetMemberPrev] = false;
+		else targetMemberPrev = -1;
 		
 		// SUBSCRIPTIONS
 		ManagerEvents.onPlantShaking += PlantShaking;

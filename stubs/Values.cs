@@ -7,6 +7,9 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 
+	/// <summary>A gap before the field in the inspector; nothing here draws it.</summary>
+	public class SpaceAttribute : Attribute { }
+
 	public struct Vector2
 	{
 		public float x, y;
@@ -164,6 +167,7 @@ namespace UnityEngine
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }

@@ -101,6 +101,15 @@ public class SoundTests : IDisposable
 	}
 
 	[Fact]
+	public void MusicPlaysWhenNoLocalControllerIsAssigned()
+	{
+		Level(100);
+		new GameObject("Music").AddComponent<ManagerMusic>().music = "Theme";
+		Engine.Run(0.1f);
+		Assert.Contains("Music: Theme", log);
+	}
+
+	[Fact]
 	public void MusicControlPausesTheListenerOnlyWhileTheGameIsMuted()
 	{
 		new GameObject("MusicControl").AddComponent<MusicControl>();
@@ -148,6 +157,7 @@ public class SoundTests : IDisposable
 		Assert.True(player.isPlaying);
 		Assert.Contains("Sound: Track1", log);
 		Assert.True(singleton.audio.loop);
+		Assert.Same(singleton, ManagerMusicSingleton.Instance);
 
 		ManagerValues.soundsMuted = ManagerValues.musicMuted = true;
 		Engine.Frame();

@@ -162,6 +162,8 @@ public class WildlifeTests
 		Away();
 		Engine.Run(4.5f);
 		Assert.Equal(new Vector3(0, 5, 1), nest.holderBabyCenter.transform.localPosition);
+		// The bees stay excited for five seconds after the hover, however many there are.
+		Assert.True(AudioController.IsPlaying("BeesBuzzing"));
 	}
 
 	[Fact]

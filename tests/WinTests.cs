@@ -110,6 +110,12 @@ public class WinTests
 				Assert.True(log.Has("Sound: Slidewhistle"));
 			}
 			Assert.Equal(new Vector3(412, 40), new Vector3(key.position.x, key.position.y));
+
+			// Once the level is gone, a press on nothing in the next one doesn't reach the key.
+			LevelScene.Build();
+			Engine.Load();
+			LevelScene.Press(5, 5);
+			Assert.False(ManagerValues.branchSelected);
 		}
 		finally
 		{
