@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J3: the slot-1 piece dragged over a fitting connector attaches and counts its leaves; anywhere else it slides home.</summary>
+/// <summary>The slot-1 piece dragged over a fitting connector attaches and counts its leaves; anywhere else it slides home.</summary>
 public class BranchTests
 {
 	[Fact]

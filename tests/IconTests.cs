@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J8: a tap on a plant's icon plays its note and shows the sun icon again; in tutorial 2 it finishes step 1.</summary>
+/// <summary>A tap on a plant's icon plays its note and shows the sun icon again; in tutorial 2 it finishes step 1.</summary>
 public class IconTests
 {
 	[Theory]

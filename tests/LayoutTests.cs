@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J13: layout follows the screen height, atlas cells, the texture swap on a death, TurnMeOffPlease.</summary>
+/// <summary>Layout follows the screen height, atlas cells, the texture swap on a death, TurnMeOffPlease.</summary>
 public class LayoutTests
 {
 	static readonly Vector2[] quadUV = { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };

@@ -3,7 +3,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>J1: the level's managers reset and publish its state when the scene loads.</summary>
+/// <summary>The level's managers reset and publish its state when the scene loads.</summary>
 public class LevelStartTests
 {
 	[Fact]

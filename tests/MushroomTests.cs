@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J7: shadow over a mushroom grows it in steps; when full it glows and clears the shadow of a plant nearby.</summary>
+/// <summary>Shadow over a mushroom grows it in steps; when full it glows and clears the shadow of a plant nearby.</summary>
 public class MushroomTests
 {
 	/// <summary>Light colliders as a placed piece leaves them (layer 9, the plants' depth) above x, then the check a placed piece asks for.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J6: each placement counts the shadows stacked over a plant; a change shakes it and updates its icon, the limit kills it.</summary>
+/// <summary>Each placement counts the shadows stacked over a plant; a change shakes it and updates its icon, the limit kills it.</summary>
 public class PlantShadowTests
 {
 	[Fact]

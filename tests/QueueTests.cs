@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J2: ManagerBranches deals four pieces, a new one into slot 4 after each slide, a treat once enough leaves are queued, none after a plant died.</summary>
+/// <summary>ManagerBranches deals four pieces, a new one into slot 4 after each slide, a treat once enough leaves are queued, none after a plant died.</summary>
 public class QueueTests
 {
 	static string Name(TreatAttach piece) { return piece.name.Replace("(Clone)", ""); }

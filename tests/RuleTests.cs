@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules under J2, J5, J6 and J7: the queue's limb caps and branch/stick balance, saving over an unknown stored level, the sun icon's bands and pulse, the plant's shake and the mushroom's skip.</summary>
+/// <summary>The queue's limb caps and branch/stick balance, saving over an unknown stored level, the sun icon's bands and pulse, the plant's shake and the mushroom's skip.</summary>
 public class RuleTests
 {
 	/// <summary>The default level without treats, its queue manager set so, a piece dealt into slot 4 at each slide: all dealt pieces' names in order.</summary>

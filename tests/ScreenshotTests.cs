@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J14: F9 writes a PNG of the frame beside the data folder.</summary>
+/// <summary>F9 writes a PNG of the frame beside the data folder.</summary>
 public class ScreenshotTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J10: sounds and music as the scripts play them, read from the log.</summary>
+/// <summary>Sounds and music as the scripts play them, read from the log.</summary>
 public class SoundTests : IDisposable
 {
 	readonly List<string> log = new List<string>();

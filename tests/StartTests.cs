@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: the example program plays the default level to the win from play.txt's commands.</summary>
+/// <summary>The example program plays the default level to the win from play.txt's commands.</summary>
 public class StartTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J15: zzzzzzzzzz logs the name of each EasyButton the pointer is released over.</summary>
+/// <summary>zzzzzzzzzz logs the name of each EasyButton the pointer is released over.</summary>
 public class TouchTests
 {
 	[Fact]

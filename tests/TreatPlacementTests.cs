@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J4: the slot-1 treat attaches over a connector its rule allows, slides home from the sky and shrinks back when tapped.</summary>
+/// <summary>The slot-1 treat attaches over a connector its rule allows, slides home from the sky and shrinks back when tapped.</summary>
 public class TreatPlacementTests
 {
 	LevelScene scene;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J3, J4: where the held treat may attach, read from the indicator as it is dragged; the grace period at release.</summary>
+/// <summary>Where the held treat may attach, read from the indicator as it is dragged; the grace period at release.</summary>
 public class TreatRuleTests
 {
 	static readonly Vector3 spot = new Vector3(150, -100, 0);

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J11: the tutorials step through their pictures and texts as pieces are placed or selected.</summary>
+/// <summary>The tutorials step through their pictures and texts as pieces are placed or selected.</summary>
 public class TutorialTests : IDisposable
 {
 	/// <summary>A scene with the camera and ManagerValues (which resets the counters), then a quad of the given name.</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J12: StartPetals registers a perch; a petal comes, drifts down its path, rests on the ground, fades and goes.</summary>
+/// <summary>StartPetals registers a perch; a petal comes, drifts down its path, rests on the ground, fades and goes.</summary>
 public class PetalTests
 {
 	[Fact]
@@ -55,7 +55,7 @@ public class PetalTests
 	}
 }
 
-/// <summary>J11: Tut03Text fades its visuals out and the next one in as numTotalAdded rises.</summary>
+/// <summary>Tut03Text fades its visuals out and the next one in as numTotalAdded rises.</summary>
 public class Tut03TextTests
 {
 	[Fact]

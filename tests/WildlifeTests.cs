@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J9: the treats, once placed, live: birds fly out and back, butterflies change flowers, bees buzz, babies chirp, the woodpecker pecks; a plant's death sends the flyers away.</summary>
+/// <summary>The treats, once placed, live: birds fly out and back, butterflies change flowers, bees buzz, babies chirp, the woodpecker pecks; a plant's death sends the flyers away.</summary>
 public class WildlifeTests
 {
 	/// <summary>The level with the chosen treats (indices into the scene's Bird, Butterfly, BeeHive, Nest, Woodpecker) dealt from slot 3 on, and every piece placed until they all sit on the tree.</summary>

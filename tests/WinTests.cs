@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J5: the placement that reaches the leaves required wins: the level is saved, the queue slides off, the sparkles run their path and the reward is lobbed.</summary>
+/// <summary>The placement that reaches the leaves required wins: the level is saved, the queue slides off, the sparkles run their path and the reward is lobbed.</summary>
 public class WinTests
 {
 	[Fact]
