@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>zzzzzzzzzz logs the name of each EasyButton the pointer is released over.</summary>
+/// <summary>ButtonUpLogger logs the name of each EasyButton the pointer is released over.</summary>
 public class TouchTests
 {
 	[Fact]
@@ -11,7 +11,7 @@ public class TouchTests
 		Engine.Reset();
 		var play = new GameObject("Play");
 		play.AddComponent<EasyButton>().screenRect = new Rect(100, 100, 200, 80);
-		new GameObject("Logger").AddComponent<zzzzzzzzzz>();
+		new GameObject("Logger").AddComponent<ButtonUpLogger>();
 		Engine.Load();
 		var log = new List<string>();
 		Application.LogCallback collect = (text, stack, type) => log.Add(text);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class zzzzzzzzzz : MonoBehaviour 
+public class ButtonUpLogger : MonoBehaviour 
 {
 	// Use this for initialization
 	void Start () 
