@@ -25,8 +25,8 @@ public class AtlasSprite : MonoBehaviour
         // cell size.
         SafetyChecks(); //for seting the variable values
 
-        float incrementAmountX = 1.0f / (float)numCellsHor;
-        float incrementAmountY = 1.0f / (float)numCellsVer;     //set the cut amount for each sprite
+        float incrementAmountX = 1.0f / numCellsHor;
+        float incrementAmountY = 1.0f / numCellsVer;     //set the cut amount for each sprite
         for (int i = 0; i < vertS; i++)
         {
             // Assumes the quad's UVs span 0 to 1, so scaling shrinks them to one cell; with 4
@@ -61,8 +61,8 @@ public class AtlasSprite : MonoBehaviour
             }
         }
 
-        float offSetX = incrementAmountX * ((float)displayCellHor-1);
-        float offSetY = incrementAmountY * ((float)displayCellVer-1);       //find the offset from 0x,0y
+        float offSetX = incrementAmountX * (displayCellHor-1);
+        float offSetY = incrementAmountY * (displayCellVer-1);       //find the offset from 0x,0y
         for (int i = 0; i < vertS; i++)
         {
             vertecies[i].x += offSetX;

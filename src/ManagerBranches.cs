@@ -676,11 +676,11 @@ public class ManagerBranches : MonoBehaviour
             {
                 // With multiplier 1, more than 4 sticks per branch forces a branch and fewer than
                 // 0.66 forces a stick; between them a branch comes one time in three.
-                if ((float)stickCount / (float)branchCount > 4.0f / BranchToStickRatioMultiplier)
+                if ((float)stickCount / branchCount > 4.0f / BranchToStickRatioMultiplier)
                 {
                     createBranch(pnum);
                 }
-                else if ((float)stickCount / (float)branchCount < 0.66f * BranchToStickRatioMultiplier)
+                else if ((float)stickCount / branchCount < 0.66f * BranchToStickRatioMultiplier)
                 {
                     createStick(pnum);
                 }

@@ -95,7 +95,7 @@ public class MushroomControl : MonoBehaviour {
 	private void Start () {
 		
 		// SCREEN SHIT >
-		float screenScale = (float) Screen.height / originalScreenHeight;
+		float screenScale = Screen.height / originalScreenHeight;
 		// Scales against a 600 px reference height. A 900 px screen gives minScale 0.75 and
 		// maxScale 1.5.
 		minScale *= screenScale;

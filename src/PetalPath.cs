@@ -51,7 +51,7 @@ public class PetalPath : MonoBehaviour {
 		if (ManagerValues.showTreeFlowersTier1 && ManagerValues.showTreeFlowersTier2) lifetime *= 0.66f;
 		
 		// SCREEN SIZE >
-		float screenScale = (float) Screen.height / originalScreenHeight;
+		float screenScale = Screen.height / originalScreenHeight;
 		// On a 900 px screen pathLength becomes 1200 and groundY becomes -412.5.
 		pathLength *= screenScale;
 		pointDeviation *= screenScale;
