@@ -648,11 +648,9 @@ public class ManagerBranches : MonoBehaviour
 
         ratio = 0.5f;
 
-        int pnum = PositionNumber;
-
         if (noBranches)
         {
-            createStick(pnum);
+            createStick(PositionNumber);
         }
         else
         {
@@ -661,15 +659,15 @@ public class ManagerBranches : MonoBehaviour
             if (branchCount == 0 || stickCount == 0)
             {
                 if (branchCount > 2)
-                    createStick(pnum);
+                    createStick(PositionNumber);
                 else if (stickCount > 3)
-                    createBranch(pnum);
+                    createBranch(PositionNumber);
                 else
                 {
                     if (random < 0.33f * BranchToStickRatioMultiplier)
-                        createBranch(pnum);
+                        createBranch(PositionNumber);
                     else
-                        createStick(pnum);
+                        createStick(PositionNumber);
                 }
             }
             else
@@ -678,20 +676,18 @@ public class ManagerBranches : MonoBehaviour
                 // 0.66 forces a stick; between them a branch comes one time in three.
                 if ((float)stickCount / branchCount > 4.0f / BranchToStickRatioMultiplier)
                 {
-                    createBranch(pnum);
+                    createBranch(PositionNumber);
                 }
                 else if ((float)stickCount / branchCount < 0.66f * BranchToStickRatioMultiplier)
                 {
-                    createStick(pnum);
+                    createStick(PositionNumber);
                 }
                 else
                 {
-                    bool p = (random < 0.33f * BranchToStickRatioMultiplier) ? true : false;
-
-                    if (p)
-                        createBranch(pnum);
+                    if (random < 0.33f * BranchToStickRatioMultiplier)
+                        createBranch(PositionNumber);
                     else
-                        createStick(pnum);
+                        createStick(PositionNumber);
                 }
             }
         }

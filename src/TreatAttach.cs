@@ -526,7 +526,6 @@ public class TreatAttach : MonoBehaviour
                     else if (hit.collider.gameObject.CompareTag("ConnectColliderEnd"))
                     {
                         connectionCollider = hit.collider.gameObject.GetComponent<ConnectionColliders>();
-                        int connectorAngle = connectionCollider.colliderAngle;
                         float colliderSize = connectionCollider.colliderSize;
                         if (connectSize <= colliderSize)
                         {
@@ -548,7 +547,6 @@ public class TreatAttach : MonoBehaviour
                     if (hit.collider.gameObject.CompareTag("Tree") || hit.collider.gameObject.CompareTag("TreeOverlap"))
                     {
                         connectionCollider = hit.collider.gameObject.GetComponent<ConnectionColliders>();
-                        float treePerpendicularAngle = connectionCollider.colliderPerpendicular;
                         //non-specific angle attachment
                         canAttach = true;
                         CheckExistingConnections();
@@ -912,7 +910,7 @@ public class TreatAttach : MonoBehaviour
             SetCurrent();
             // Position 1 resets the icon home to the row's Y and Z; On_TouchUp and ReturnHome use
             // this home.
-            transform.position = iconPosition = new Vector3(transform.position.x, ManagerBranches.iconYScaled, ManagerBranches.createZ); ;
+            transform.position = iconPosition = new Vector3(transform.position.x, ManagerBranches.iconYScaled, ManagerBranches.createZ);
         }
         else if (QuePosition == 2)
         {

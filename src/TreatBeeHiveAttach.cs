@@ -161,8 +161,6 @@ public class TreatBeeHiveAttach : TreatAttach {
 	
 	//attaches the bee to the tree
 	public override void Attach() {
-		float tweenZ = ManagerValues.treatsZaxis + ManagerValues.placementTreatOffset;
-		
 		for (int u = 0; u < beeArrayLength; u++) {
 			visualBees[u].renderer.enabled = true;
 			// Stored relative to the hive entrance so the offset still applies if the hive moves.
