@@ -32,7 +32,7 @@ public class Tut01TreeHealth : MonoBehaviour {
 
 	void Update () {
 
-			if(!active && ManagerValues.numBranchesAdded == 4) {
+			if(!active && ManagerValues.numBranchesAdded == numBranchesStart) {
 
 				fill.SetActive(true);
 				ring.SetActive(true);
