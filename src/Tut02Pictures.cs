@@ -167,7 +167,7 @@ public class Tut02Pictures : MonoBehaviour
 			{
 				// Past the end of instructions the last picture stays, while the text keeps
 				// advancing.
-				base.renderer.material.mainTexture = instructions[currentMember];
+				renderer.material.mainTexture = instructions[currentMember];
 			}
 		}
 

@@ -163,7 +163,7 @@ public class TutMushroomInstructions : MonoBehaviour
 				{
 					// currentMemberPic is raised once in PicCheck and again on each swap here.
 					// After index 3, pictures are shown starting from index 1.
-					base.renderer.material.mainTexture = instructions[currentMemberPic];
+					renderer.material.mainTexture = instructions[currentMemberPic];
 					
 					//icrement the members that can be switched out
 					currentMemberPic++;
