@@ -119,19 +119,19 @@ public class TreatBeeHiveAttach : TreatAttach {
 
 	void SoundControls() {
 		if (beesBuzzing) {
-			bool beesAreDisabled = beesBuzzing.IsPaused(true);
+			bool buzzPaused = beesBuzzing.IsPaused(true);
 
-			if (!beesAreDisabled && ManagerValues.gamePaused) {
+			if (!buzzPaused && ManagerValues.gamePaused) {
 				beesBuzzing.Pause();
 			}
 
-			if (beesAreDisabled && !ManagerValues.gamePaused) {
+			if (buzzPaused && !ManagerValues.gamePaused) {
 				beesBuzzing.Unpause();
 			}
 
-			bool beesAreActive = beesBuzzing.IsPlaying();
+			bool buzzPlaying = beesBuzzing.IsPlaying();
 
-			if (beesAreActive) {
+			if (buzzPlaying) {
 				// The fade-out in BeesBehavior lowers the volume, so dropping below 0.05 is what
 				// ends playback.
 				if (ManagerValues.soundsMuted || beesBuzzing.volume < 0.05) {
@@ -329,10 +329,10 @@ public class TreatBeeHiveAttach : TreatAttach {
 	/// Passing true skips starting the buzz. The volume the clip starts at becomes the ceiling for
 	/// the excited fade-in.
 	/// </summary>
-	void StartBees(bool PlaySound = false) {
+	void StartBees(bool SkipSound = false) {
 		excitedTimer = 0f;
 		beesExcited = true;
-		if (!PlaySound && !ManagerValues.soundsMuted) {
+		if (!SkipSound && !ManagerValues.soundsMuted) {
 			beesBuzzing = AudioController.Play("BeesBuzzing");
 			buzzVolumeMax = beesBuzzing.volume;
 		}
