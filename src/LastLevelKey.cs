@@ -113,13 +113,13 @@ public class LastLevelKey : MonoBehaviour {
 	void TreeFinished () {
 		// The flag stops a repeated tree-finished event from starting a second lob.
 		if (!treeFinished) {
-			StartCoroutine(LobTreat());
+			StartCoroutine(LobKey());
 			treeFinished = true;
 		}
 	}
 
 	
-	IEnumerator LobTreat () {
+	IEnumerator LobKey () {
 		float timer = 0.0f;
 		// The wait is counted with deltaTime, so the key appears lobWait seconds after the tree
 		// finishes.
