@@ -246,7 +246,7 @@ public class PlantControl : MonoBehaviour {
 					Vector3 from = new Vector3(xStep, Screen.height, this.transform.position.z);
 					float dist = Screen.height*2f;
 					
-					int lays = 512;
+					int layerMask = 512;
 					
 					// HOLD ON A TINY SECOND >
 					bool on = true;
@@ -255,7 +255,7 @@ public class PlantControl : MonoBehaviour {
 					while (on) {
 						
 						// FOUND ONE? >
-						if (Physics.Raycast(from, -Vector3.up, out hit, dist, lays)) {
+						if (Physics.Raycast(from, -Vector3.up, out hit, dist, layerMask)) {
 							
 							//set x to current position as ray will now origin attached to the hit and will migrate with it
 							from = new Vector3(xStep, hit.point.y-0.1f, this.transform.position.z);

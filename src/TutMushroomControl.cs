@@ -183,14 +183,14 @@ public class TutMushroomControl : MonoBehaviour {
 				RaycastHit hit = new RaycastHit();
 				Vector3 from = new Vector3(xStep, Screen.height, this.transform.position.z);
 				float dist = Screen.height*2f;
-				int lays = 512;
+				int layerMask = 512;
 				bool on = true;
 				
 				// RAYCAST THIS VERTICAL >
 				while (on) {
 					
 					// FOUND ONE? >
-					if (Physics.Raycast(from, -Vector3.up, out hit, dist, lays)) {
+					if (Physics.Raycast(from, -Vector3.up, out hit, dist, layerMask)) {
 				
 						// SHADOW HIT, KEEP SEARCHING >
 						from = new Vector3(xStep, hit.point.y-0.1f, this.transform.position.z);
