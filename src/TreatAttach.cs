@@ -329,9 +329,9 @@ public class TreatAttach : MonoBehaviour
                 if (connectionTimer < connectionWait)
                 {
                     Vector2 positionCurrent = new Vector2(transform.position.x, transform.position.y);
-                    float deltaPosition = Vector2.Distance(positionCurrent, positionPrev);
+                    float deltaDistance = Vector2.Distance(positionCurrent, positionPrev);
                     //if within a resonable connection range, then attach at the last found connection point
-                    if (deltaPosition < connectionRange)
+                    if (deltaDistance < connectionRange)
                     {
                         // Moves back to the last spot that passed CheckAttach before attaching, so
                         // Attach works from a checked position and not from where the finger let
